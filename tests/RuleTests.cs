@@ -103,6 +103,14 @@ public class RuleTests {
         Assert.Equal (new Vector2 (4, 6), thing.getXBounds ());
     }
 
+    [Fact]
+    public void ResetRestoresTheStartBounds () {
+        Thing thing = Food (out _);
+        thing.biteIn (Thing.up, 1f);
+        thing.reset ();
+        Assert.Equal (new Vector2 (-1, 1), thing.getYBounds ());
+    }
+
     [Theory]
     [InlineData (5f, 2f)]
     [InlineData (15f, 4f)]  // clamped full

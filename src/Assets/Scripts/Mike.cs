@@ -122,6 +122,7 @@ public class Mike : MonoBehaviour {
     void OnTriggerEnter(Collider thingCollider) {
         Thing thing = thingCollider.gameObject.GetComponent<Thing>();
         if (thing != null) {
+            overlaps.Add (thing);
             SqueezeBurst ();
         }
         else{

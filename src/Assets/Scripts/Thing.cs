@@ -126,6 +126,7 @@ public class Thing : MonoBehaviour {
 	public void reset() {
 		if (startParams != null) {
 			startParams.applyTo(this);
+			setBounds();
 		}
 		exists = true;
 		enabled = true;
