@@ -204,7 +204,7 @@ public class JobTests {
     public void BarsFollowMikeAndClearAtTheMenu () {
         Engine.Frame ();
         Assert.Equal (new[] { 0f, 0f, 0f }, Bars ());
-        StartGame ();
+        Tap (KeyCode.N);
         Tap (KeyCode.RightArrow);
         Assert.Equal (new[] { 4f, 4f / 2.7f, 4f / 7.5f }, Bars (), new Near ());
     }
