@@ -81,6 +81,8 @@ public class JobTests {
         Assert.Equal (3f, mike.transform.position.y);
         Tap (KeyCode.UpArrow, 5);  // the top wall stops him at 6
         Assert.Equal (6f, mike.transform.position.y);
+        Hold (1, KeyCode.UpArrow, KeyCode.RightArrow);  // only the way the right feeler checked
+        Assert.Equal (new Vector3 (1, 6, 0), mike.transform.position);
     }
 
     [Fact]

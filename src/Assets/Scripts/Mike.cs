@@ -231,7 +231,7 @@ public class Mike : MonoBehaviour {
         }
         
         if (attemptMove && !stuck) {
-            Move (xAdvancement, yAdvancement);
+            Move (xAdvancement, xAdvancement != 0 ? 0 : yAdvancement);
             if (eating) {
                 Eat (things);
             }
